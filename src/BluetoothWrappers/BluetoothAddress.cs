@@ -41,17 +41,17 @@ namespace BluetoothWrappers
 
             _byteAddr = new byte[6];
             //Obtain byte representation of address
-            _byteAddr[6 - 1] = (byte) this._longAddr;
-            // Text is built from the last byte outward by prepending, so 0x0A1B2C3D4E5F yields
-            // "0A:1B:2C:3D:4E:5F".
-            this._strAddr = this._byteAddr[6 - 1].ToString("X2", CultureInfo.InvariantCulture);
+            _byteAddr[0] = (byte) this._longAddr;
+            // Text is built from the least significant byte outward by prepending, so
+            // 0x0A1B2C3D4E5F yields "0A:1B:2C:3D:4E:5F".
+            this._strAddr = this._byteAddr[0].ToString("X2", CultureInfo.InvariantCulture);
 
             for (int i = 1; i < 6; i++)
             {
                 // Only the low 48 bits of longAddr are used; higher bits are dropped by the byte
                 // casts.
-                _byteAddr[(6 - i) - 1] = (byte) (this._longAddr >> (i * 8));                
-                _strAddr = _byteAddr[(6 - i) - 1].ToString("X2", CultureInfo.InvariantCulture) +
+                _byteAddr[i] = (byte) (this._longAddr >> (i * 8));                
+                _strAddr = _byteAddr[i].ToString("X2", CultureInfo.InvariantCulture) +
                            BT_ADDR_SEPARATOR + _strAddr;
             }
         }

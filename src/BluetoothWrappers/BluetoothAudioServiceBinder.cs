@@ -58,6 +58,21 @@ namespace BluetoothWrappers
 
 		#region Public
 
+		private BluetoothAudioServiceBinder () {
+			_service = new CBTMediaServiceClass ();
+			_service.A2DPConnectionStateChanged += new IBTMediaServiceEvents_A2DPConnectionStateChangedEventHandler ( service_A2DPConnectionStateChanged );
+			_service.AGPConnectionStateChanged += new IBTMediaServiceEvents_AGPConnectionStateChangedEventHandler ( service_AGPConnectionStateChanged );
+			_service.HFAGConnectionStateChanged += new IBTMediaServiceEvents_HFAGConnectionStateChangedEventHandler ( service_HFAGConnectionStateChanged );
+			_service.VDPConnectionStateChanged += new IBTMediaServiceEvents_VDPConnectionStateChangedEventHandler ( service_VDPConnectionStateChanged );
+			_service.AVDTProfileChanged += new IBTMediaServiceEvents_AVDTProfileChangedEventHandler ( service_AVDTProfileChanged );
+			_service.MediaServiceStateChanged += new IBTMediaServiceEvents_MediaServiceStateChangedEventHandler ( service_MediaServiceStateChanged );
+			_service.MediaDeviceStateChanged += new IBTMediaServiceEvents_MediaDeviceStateChangedEventHandler ( service_MediaDeviceStateChanged );
+			_service.MediaControl += new IBTMediaServiceEvents_MediaControlEventHandler ( service_MediaControl );
+			_service.HFAGPropertiesRequested += new IBTMediaServiceEvents_HFAGPropertiesRequestedEventHandler ( service_HFAGPropertiesRequested );
+			_service.HFAGDTMFRequested += new IBTMediaServiceEvents_HFAGDTMFRequestedEventHandler ( service_HFAGDTMFRequested );
+			_service.HFAGCallStatusChanged += new IBTMediaServiceEvents_HFAGCallStatusChangedEventHandler ( service_HFAGCallStatusChanged );
+		}
+
 		/// <summary>
 		/// Returns null if construction threw a COMException. Because _instance stays null in that
 		/// case, every later call tries construction again, so callers must check for null each

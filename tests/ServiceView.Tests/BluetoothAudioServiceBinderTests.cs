@@ -1,0 +1,28 @@
+using System;
+using BluetoothWrappers;
+using BTMAudioSrv;
+using Xunit;
+
+namespace ServiceView.Tests
+{
+    public class BluetoothAudioServiceBinderTests
+    {
+        [Theory]
+        [InlineData("0000110B-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_A2DP, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_SINK)]
+        [InlineData("0000110A-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_A2DP, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_SRC)]
+        [InlineData("00001304-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_AVDTP, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_SINK)]
+        [InlineData("00001303-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_AVDTP, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_SRC)]
+        [InlineData("0000111E-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_HFP_AG, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_AG)]
+        [InlineData("00001108-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_HSP_AG, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_AG)]
+        [InlineData("00001105-0000-1000-8000-00805F9B34FB", BT_MEDIA_PROFILE.BT_MEDIA_PROFILE_UNSPECIFIED, BT_MEDIA_PROFILE_ROLE.BT_MEDIA_PROFILE_ROLE_UNSPECIFIED)]
+        internal void ServiceGuidTranslatesToProfileAndRole(string guid, BT_MEDIA_PROFILE profile, BT_MEDIA_PROFILE_ROLE role)
+        {
+            BT_MEDIA_PROFILE actualProfile;
+            BT_MEDIA_PROFILE_ROLE actualRole;
+            BluetoothAudioServiceBinder.TranslateRemoteGuidToLocalProfileTypeAndRole(new Guid(guid), out actualProfile, out actualRole);
+
+            Assert.Equal(profile, actualProfile);
+            Assert.Equal(role, actualRole);
+        }
+    }
+}
