@@ -1,3 +1,4 @@
+using System.Linq;
 using BluetoothWrappers;
 using Xunit;
 
@@ -14,6 +15,7 @@ namespace ServiceView.Tests
             Assert.Equal("00:1A:7D:DA:71:13", fromLong.ToString());
             Assert.Equal("00:1A:7D:DA:71:13", fromBytes.ToString());
             Assert.Equal(fromLong.AsByteArray, fromBytes.AsByteArray);
+            Assert.Equal(fromLong.AsByteArray.Cast<object>(), fromLong.AsObjectArray);
             Assert.Equal(fromLong, fromBytes);
             Assert.NotEqual(fromLong, new BluetoothAddress(0x001A7DDA7114L));
         }
