@@ -124,6 +124,7 @@ namespace BluetoothWrappers {
                         Image image = Image.FromFile ( _openFileDialog.FileName );
                         tempPath += ".jpg";
                         image.Save ( tempPath, System.Drawing.Imaging.ImageFormat.Jpeg );
+                        image.Dispose ();
                         format = BT_BPP_FORMAT.BT_BPP_FORMAT_1;
                     } catch ( OutOfMemoryException ) {
                         IntPtr handle = new WindowInteropHelper ( Application.Current.MainWindow ).Handle;

@@ -135,6 +135,7 @@ namespace BluetoothWrappers
                         // Opens the folder as a child of My Computer, using the namespace GUID
                         // read above.
                         Process.Start(@"shell:::{20d04fe0-3aea-1069-a2d8-08002b30309d}\::{" + mapGuid.ToString() + "}");
+                        mapRegKey.Close();
                         break;
                     }
 

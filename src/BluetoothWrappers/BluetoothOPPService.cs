@@ -88,7 +88,7 @@ namespace BluetoothWrappers
          //get file extension
          string extension = fileName.Substring(fileName.LastIndexOf(".", StringComparison.OrdinalIgnoreCase) + 1);
          extension = extension.ToUpper(CultureInfo.InvariantCulture);
-			List<string> picExtentions = new List<string> { "BMP", "EMF", "WMF", "JPEG", "JPG", "PNG", "GIF", "TIFF", "TIFF", "EXIF" };
+			List<string> picExtentions = new List<string> { "BMP", "EMF", "WMF", "JPEG", "JPG", "PNG", "GIF", "TIFF", "TIF", "EXIF" };
 
          if (picExtentions.IndexOf(extension) != -1)
          {

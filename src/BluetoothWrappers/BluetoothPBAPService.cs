@@ -36,8 +36,6 @@ namespace BluetoothWrappers
 
                 while (hwndPrevious != IntPtr.Zero)
                 {
-                    hwndPrevious = NativeMethods.GetWindow(hwndPrevious, Defines.GW_HWNDNEXT);
-
                     if (hwndPrevious != IntPtr.Zero)
                     {
                         IntPtr hProp = NativeMethods.GetProp(hwndPrevious, btAddress.AsLong.ToString("x12"));
@@ -48,14 +46,16 @@ namespace BluetoothWrappers
                             break;
                         }
                     }
+
+                    hwndPrevious = NativeMethods.GetWindow(hwndPrevious, Defines.GW_HWNDNEXT);
                 }
 
-                if (!PIMMgrFound)
+                // A click while a previous backup is still running is dropped, since
+                // RunWorkerAsync would throw InvalidOperationException.
+                if (!PIMMgrFound && !_pbapBackupTask.IsBusy)
                 {
                     String address = btAddress.ToString();
 
-                    // RunWorkerAsync throws InvalidOperationException if a previous backup is
-                    // still running; that exception is not among those caught here.
                     _pbapBackupTask.RunWorkerAsync(btAddress);
                 }
             }
@@ -81,14 +81,17 @@ namespace BluetoothWrappers
                 BTMShell.IBTSyncHelper syncHelper = new BTMShell.CBTSyncHelperClass();
                 syncHelper.ConfigurePBAPBackupOperation(btAddress.AsObjectArray, (byte)this._port, (byte)deviceStorage);
                 State = ServiceState.Starting;
-                // State is Starting only for the duration of this blocking call; a COM or cast
-                // failure skips the reset to Idle.
+                // State is Starting only for the duration of this blocking call; a failure
+                // returns it to Idle as well.
                 syncHelper.CompletePBAPBackupOperation();
-                State = ServiceState.Idle;
             }
             catch (COMException) { }
             catch (InvalidComObjectException) { }
             catch (InvalidCastException) { }
+            finally
+            {
+                State = ServiceState.Idle;
+            }
         }
     }
 }

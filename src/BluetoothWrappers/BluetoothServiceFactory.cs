@@ -84,6 +84,7 @@ namespace BluetoothWrappers
 			_serviceDescriptions[Defines.BT_GUID_DIRECTPRINTING].updateServiceState();
 			// video services
 		   _serviceDescriptions[Defines.BT_GUID_VIDEOSOURCE].updateServiceState();
+		   _serviceDescriptions[Defines.BT_GUID_VIDEOSINK].updateServiceState();
 		}
 
 		public static RemoteDevice getRemoteDevice()

@@ -27,6 +27,7 @@ namespace BluetoothWrappers
             if (_audioServiceBinder != null && this.State == ServiceState.Idle)
             {
                 BluetoothAudioServiceBinder.connectToVDP(addr);
+                this.State = ServiceState.Starting;
             }
         }
 
@@ -82,8 +83,9 @@ namespace BluetoothWrappers
 
         public override void onDisconnected(BluetoothAddress btAddress)
         {
-            // Disconnects are acted on only after a local stop request.
-            if (this.State == ServiceState.Stopping)
+            // Acted on after a local stop request, and in use, where the video source's stream
+            // ends by its player window closing or the remote dropping the link.
+            if (this.State == ServiceState.Stopping || this.State == ServiceState.InUse)
             {
                 this.State = ServiceState.Idle;
             }
