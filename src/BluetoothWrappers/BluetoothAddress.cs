@@ -134,7 +134,7 @@ namespace BluetoothWrappers
                     _objArray = new object[6];
                     for (int i = 0; i < 6; i++)
                     {
-                        _objArray[i] = (object)_byteAddr[i];
+                        _objArray[i] = _byteAddr[i];
                     }
                 }
                 return _objArray;

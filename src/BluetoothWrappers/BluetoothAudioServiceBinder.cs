@@ -488,8 +488,7 @@ namespace BluetoothWrappers
 			BT_MEDIA_PROFILE prof;
 			TranslateRemoteGuidToLocalProfileTypeAndRole ( guid, out prof, out role );	
 			try {
-				BluetoothAddress tmp = new BluetoothAddress ( ( Array ) _service.GetActiveProfileRemoteDeviceAddress ( prof, role ) );
-				return tmp;
+				return new BluetoothAddress ( ( Array ) _service.GetActiveProfileRemoteDeviceAddress ( prof, role ) );
 			} catch ( Exception ) { // skip COM exceptions
 			}
 			// An all-zero address is returned as the "no active device" result when the COM call

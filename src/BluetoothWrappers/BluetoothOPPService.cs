@@ -19,7 +19,6 @@ namespace BluetoothWrappers
          _description = (string)Application.Current.FindResource(Defines.STR_OPP_SERVICE_DESCRIPTION);
          _group = (string)Application.Current.FindResource(Defines.STR_FILEEXCHANGE_GROUP_HEADER);
       }
-      #pragma warning disable 168
         /// <summary>
         /// Sends one chosen file; images go over the imaging service when the device supports it,
         /// other files over object push.
@@ -52,27 +51,26 @@ namespace BluetoothWrappers
                     // flipping slashes.
                     transferOverOPPProcess.StartInfo.WorkingDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase.Replace("file:///", string.Empty).Replace("/", @"\"));
 
-                    string asm = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                    string asmpath = Path.GetDirectoryName(asm);
+                    string asmpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
                     if (transferImage)
                     {
                         BluetoothGenericService btSerivce = BluetoothServiceFactory.createService(Defines.BT_GUID_IMAGINGRESPONDER);
                         // The /b switch selects the imaging path; the port and PSM come from the
                         // imaging service, not this one.
-                        transferOverOPPProcess.StartInfo.Arguments = "\"" + asmpath + "\\btmshellex.dll\"," + "SendTo" + " /b " + dlg.FileName.ToString() + "?" + btAddress.ToString() + "?" + btSerivce.Port + "?" + btSerivce.PSM;
+                        transferOverOPPProcess.StartInfo.Arguments = "\"" + asmpath + "\\btmshellex.dll\"," + "SendTo" + " /b " + dlg.FileName + "?" + btAddress.ToString() + "?" + btSerivce.Port + "?" + btSerivce.PSM;
                     }
                     else
                     {
                         // Arguments are file?address?port?PSM joined by '?'; the file name is not
                         // quoted.
-                        transferOverOPPProcess.StartInfo.Arguments = "\"" + asmpath + "\\btmshellex.dll\"," + "SendTo" + " " + dlg.FileName.ToString() + "?" + btAddress.ToString() + "?" + this.Port + "?" + this.PSM;
+                        transferOverOPPProcess.StartInfo.Arguments = "\"" + asmpath + "\\btmshellex.dll\"," + "SendTo" + " " + dlg.FileName + "?" + btAddress.ToString() + "?" + this.Port + "?" + this.PSM;
                     }
 
                     transferOverOPPProcess.Start();
                 }
             }
-            catch (System.ComponentModel.Win32Exception e)
+            catch (System.ComponentModel.Win32Exception)
             {
                 //no action
             }
@@ -100,4 +98,3 @@ namespace BluetoothWrappers
 
     }
 }
-#pragma warning restore 168

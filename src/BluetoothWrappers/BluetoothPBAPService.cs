@@ -54,8 +54,6 @@ namespace BluetoothWrappers
                 // RunWorkerAsync would throw InvalidOperationException.
                 if (!PIMMgrFound && !_pbapBackupTask.IsBusy)
                 {
-                    String address = btAddress.ToString();
-
                     _pbapBackupTask.RunWorkerAsync(btAddress);
                 }
             }

@@ -40,7 +40,6 @@ namespace BluetoothWrappers
 
       public override void connect(BluetoothAddress btAddress)
       {
-          string btAddressStr = btAddress.ToString();
             try
             {
                 // The helper is created before the dialog, so COM failures here are swallowed and
