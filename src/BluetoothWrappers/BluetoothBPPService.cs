@@ -70,39 +70,39 @@ namespace BluetoothWrappers {
 
         public override void connect ( BluetoothAddress btAddress ) {
             try {
-                IBTBPPHelper _bppHelper = new CBTBPPHelper ();
-                OpenFileDialog _openFileDialog = new OpenFileDialog ();
-                _openFileDialog.FileOk += new CancelEventHandler ( onFileOk );
+                IBTBPPHelper bppHelper = new CBTBPPHelper ();
+                OpenFileDialog openFileDialog = new OpenFileDialog ();
+                openFileDialog.FileOk += new CancelEventHandler ( onFileOk );
 
                 ushort supportedFormats = 0;
                 NativeMethods.MSBtGetBppSupportedFormats ( btAddress.ToString (), ref supportedFormats );
 
                 //text files are always supported
-                _openFileDialog.Filter
+                openFileDialog.Filter
                     = ( string ) Application.Current.FindResource ( "STR_DIALOG_FILE_PATTERN_TEXTS" )
                     + " (" + getExtensionsList ( 0 ) + ")|" + getExtensionsList ( 0 );
 
                 // Bit 0 of supportedFormats enables the image filter. Without it, only the text
                 // filter exists and FilterIndex is always 1.
                 if ( ( supportedFormats & 1 ) != 0 ) {
-                    _openFileDialog.Filter
+                    openFileDialog.Filter
                         += "|" + ( string ) Application.Current.FindResource ( "STR_DIALOG_FILE_PATTERN_IMAGES" )
                         + " (" + getExtensionsList ( 1 ) + ")|" + getExtensionsList ( 1 );
                 }
 
                 //select file
-                if ( _openFileDialog.ShowDialog () == false ) {
+                if ( openFileDialog.ShowDialog () == false ) {
                     return;
                 }
 
                 // The temporary copy keeps the original file name, and a format suffix is appended
                 // below, for example "a.txt.xhtml".
-                string tempPath = Path.GetTempPath () + _openFileDialog.SafeFileName;
+                string tempPath = Path.GetTempPath () + openFileDialog.SafeFileName;
                 BT_BPP_FORMAT format;
 
-                if ( _openFileDialog.FilterIndex == 1 ) {
+                if ( openFileDialog.FilterIndex == 1 ) {
                     //convert text to xhtml
-                    string xContent = File.ReadAllText ( _openFileDialog.FileName );
+                    string xContent = File.ReadAllText ( openFileDialog.FileName );
 
                     // When bit 1 is clear, the printer cannot take plain text, so the text is
                     // HTML-encoded. Spaces become &nbsp; and line breaks become <br/> so the
@@ -121,7 +121,7 @@ namespace BluetoothWrappers {
                 } else {
                     try {
                         //convert and save any image using windows. We don't trust known bugs in shell32
-                        Image image = Image.FromFile ( _openFileDialog.FileName );
+                        Image image = Image.FromFile ( openFileDialog.FileName );
                         tempPath += ".jpg";
                         image.Save ( tempPath, System.Drawing.Imaging.ImageFormat.Jpeg );
                         image.Dispose ();
@@ -138,7 +138,7 @@ namespace BluetoothWrappers {
                 }
 
                 // The port is narrowed to a byte, so it must fit in the range 0 to 255.
-                _bppHelper.PrintFileExWithFormat ( tempPath, btAddress.AsObjectArray, ( byte ) _port, 1, format );
+                bppHelper.PrintFileExWithFormat ( tempPath, btAddress.AsObjectArray, ( byte ) _port, 1, format );
             } catch ( COMException ) { // connection failure
 
             } catch ( InvalidComObjectException ) {

@@ -18,7 +18,7 @@ namespace BluetoothWrappers
             this._group = (string)Application.Current.FindResource("STR_DATASYNCH_GROUP_HEADER");
 
             _pbapBackupTask = new BackgroundWorker();
-            _pbapBackupTask.DoWork += new DoWorkEventHandler(checkStateBeforeConnect_DoWork);
+            _pbapBackupTask.DoWork += new DoWorkEventHandler(pbapBackupTask_DoWork);
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace BluetoothWrappers
         /// <summary>
         /// Runs on a worker thread, so setting State happens off the UI thread.
         /// </summary>
-        private void checkStateBeforeConnect_DoWork(object sender, DoWorkEventArgs e)
+        private void pbapBackupTask_DoWork(object sender, DoWorkEventArgs e)
         {
             try
             {

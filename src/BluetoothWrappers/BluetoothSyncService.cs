@@ -44,7 +44,7 @@ namespace BluetoothWrappers
             {
                 // The helper is created before the dialog, so COM failures here are swallowed and
                 // no dialog is shown.
-                IBTSyncHelper bt = new CBTSyncHelperClass();
+                IBTSyncHelper syncHelper = new CBTSyncHelperClass();
 
                 if (_serviceMode == SyncServiceMode.SyncBackup)
                 {
@@ -57,7 +57,7 @@ namespace BluetoothWrappers
                     { return; }
 
                     // The port is cast to a byte, so values above 255 would be truncated.
-                    bt.StartBackup(backupDialog.FileName, btAddress.AsObjectArray, (byte)_port);
+                    syncHelper.StartBackup(backupDialog.FileName, btAddress.AsObjectArray, (byte)_port);
                 }
                 else if (_serviceMode == SyncServiceMode.SyncRestore)
                 {
@@ -68,7 +68,7 @@ namespace BluetoothWrappers
                     if (restoreDialog.ShowDialog() == false)
                     { return; }
 
-                    bt.StartRestore(restoreDialog.FileName, btAddress.AsObjectArray, (byte)_port);
+                    syncHelper.StartRestore(restoreDialog.FileName, btAddress.AsObjectArray, (byte)_port);
                 }
             }
             catch (COMException) 

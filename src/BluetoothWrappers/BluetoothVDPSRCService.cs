@@ -29,11 +29,11 @@ namespace BluetoothWrappers
 			{
 				// The video is stopped by closing the renderer window rather than dropping the
 				// link directly.
-				IntPtr lwin = NativeMethods.FindWindowEx(IntPtr.Zero, IntPtr.Zero, "VideoRenderer", null);
+				IntPtr hwnd = NativeMethods.FindWindowEx(IntPtr.Zero, IntPtr.Zero, "VideoRenderer", null);
 
-				if (lwin != IntPtr.Zero)
+				if (hwnd != IntPtr.Zero)
 				{
-					IntPtr result = NativeMethods.SendMessage(lwin, NativeMethods.WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
+					IntPtr result = NativeMethods.SendMessage(hwnd, NativeMethods.WM_CLOSE, IntPtr.Zero, IntPtr.Zero);
 
 					// A nonzero reply from WM_CLOSE ends here; otherwise, or with no window, the
 					// state is left unchanged.
